@@ -8,6 +8,9 @@ namespace RalviNor.Hawkeye.Tests
 
     public class MessageToolTests
     {
+        private const int WM_LBUTTONDOWN = 513;
+        private const int WM_RBUTTONDOWN = 516;
+
         [Fact]
         public void LeftButtonDownRaisesDeActivate()
         {
@@ -15,12 +18,12 @@ namespace RalviNor.Hawkeye.Tests
             {
                 var tool = new Probe();
                 tool.AssignHandle(form.Handle);
-                tool.Send(513);
+                tool.Send(WM_LBUTTONDOWN);
 
                 var raised = 0;
                 tool.DeActivate += () => raised++;
-                tool.Send(513);
-                tool.Send(516);
+                tool.Send(WM_LBUTTONDOWN);
+                tool.Send(WM_RBUTTONDOWN);
                 tool.ReleaseHandle();
 
                 Assert.Equal(1, raised);
